@@ -35,8 +35,8 @@ namespace Client.Pub.NetPing
                 txtWanUrl = "www.baidu.com";
                 tdWork = new Thread(AppRunMethod);
                 tdWork.Start();
-                Dimg[0] = Image.FromFile(Application.StartupPath + @"\Images\sys\pingImg.gif");
-                Dimg[1] = Image.FromFile(Application.StartupPath + @"\Images\sys\pingImgNo1.gif");
+                Dimg[0] = Image.FromFile(Application.StartupPath + @"/Images/sys/pingImg.gif");
+                Dimg[1] = Image.FromFile(Application.StartupPath + @"/Images/sys/pingImgNo1.gif");
             }
             base.OnLoad(e);
         }
