@@ -32,6 +32,7 @@ namespace Client.Pub.NetPing
             if (!site && !this.DesignMode)
             {
                 site = true;
+                this.ParentForm.Closing += (sender, args) => OnClosing(args);
                 txtWanUrl = "www.baidu.com";
                 tdWork = new Thread(AppRunMethod);
                 tdWork.Start();
@@ -90,6 +91,7 @@ namespace Client.Pub.NetPing
             int value = 0;
             while (site)
             {
+                curRunTime = DateTime.Now;
                 line = ps.StandardOutput.ReadLine();
                 value = GetTime(line);
                 DShowTime d = new DShowTime(ShowTime);
@@ -113,9 +115,9 @@ namespace Client.Pub.NetPing
             if (line != null && !(line.Trim() == String.Empty))
             {
 
-                // Greedy matching backtracks to the '=' that precedes "ms". For "time=23ms TTL=52"
-                // group 1 is "23". A line with no match yields 0.
-                Regex r = new Regex(@".*\=(.*\d+)ms.*");
+                // Greedy matching backtracks to the '=' or '<' that precedes "ms". For "time=23ms TTL=52"
+                // group 1 is "23", and for "time<1ms" it is "1". A line with no match yields 0.
+                Regex r = new Regex(@".*[=<](.*\d+)ms.*");
                 int.TryParse(r.Match(line).Groups[1].Value, out value);
                 // Header, timeout and error lines all parse to 0 and count as misses. Any reply
                 // resets the count.
