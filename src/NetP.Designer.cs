@@ -13,6 +13,8 @@ namespace Client.Pub.NetPing
         /// <param name="disposing">如果应释放托管资源，为 true；否则为 false。</param>
         protected override void Dispose(bool disposing)
         {
+            // Ends the ping process and the worker thread before the handle that ShowTime's Invoke needs goes.
+            if (disposing) StopListent();
             if (disposing && (components != null))
             {
                 components.Dispose();

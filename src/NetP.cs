@@ -2,7 +2,7 @@
  * Shows a live round-trip time by running a continuous ping child process on a background thread
  * and parsing each line it prints. OnLoad starts the thread once. AppRunMethod reads the lines,
  * GetTime pulls out the milliseconds and counts misses in outCount, and ShowTime runs on the UI
- * thread to set the icon and text. StopNet or OnClosing kill the process and abort the thread.
+ * thread to set the icon and text. StopNet, OnClosing or Dispose kill the process and abort the thread.
  */
 using System;
 using System.ComponentModel;

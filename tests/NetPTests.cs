@@ -80,11 +80,16 @@ public class NetPTests
     }
 
     [Fact]
-    public void ClosingTheHostFormEndsTheLoop()
+    public void ClosingTheHostFormOrDisposingTheControlEndsTheLoop()
     {
         NetP net = Host(Endless);
         Pump(() => net.GetCurRunTime != default(DateTime), 10);
         AssertStops(net, net.ParentForm.Close);
+        net = Host(Endless);
+        Form form = net.ParentForm;
+        Pump(() => net.GetCurRunTime != default(DateTime), 10);
+        AssertStops(net, net.Dispose);
+        form.Close();
     }
 
     void AssertStops(NetP net, Action stop)
