@@ -25,13 +25,13 @@ namespace Client.Pub.NetPing
         /// Stops a second load from starting another thread, and also serves as the loop flag that
         /// the worker thread polls.
         /// </summary>
-        bool site = false;
+        bool running = false;
         Thread tdWork = null;
         protected override void OnLoad(EventArgs e)
         {
-            if (!site && !this.DesignMode)
+            if (!running && !this.DesignMode)
             {
-                site = true;
+                running = true;
                 this.ParentForm.Closing += (sender, args) => OnClosing(args);
                 txtWanUrl = "www.baidu.com";
                 tdWork = new Thread(AppRunMethod);
@@ -44,9 +44,9 @@ namespace Client.Pub.NetPing
 
         public void StopNet()
         {
-            if (site)
+            if (running)
             {
-                site = false;
+                running = false;
                 StopListent();
                 show = 0;
             }
@@ -89,7 +89,7 @@ namespace Client.Pub.NetPing
             ps = Process.Start(info);
             string line = "";
             int value = 0;
-            while (site)
+            while (running)
             {
                 curRunTime = DateTime.Now;
                 line = ps.StandardOutput.ReadLine();
