@@ -36,8 +36,8 @@ namespace Client.Pub.NetPing
                 txtWanUrl = "www.baidu.com";
                 tdWork = new Thread(AppRunMethod);
                 tdWork.Start();
-                Dimg[0] = Image.FromFile(Application.StartupPath + @"/Images/sys/pingImg.gif");
-                Dimg[1] = Image.FromFile(Application.StartupPath + @"/Images/sys/pingImgNo1.gif");
+                pingImages[0] = Image.FromFile(Application.StartupPath + @"/Images/sys/pingImg.gif");
+                pingImages[1] = Image.FromFile(Application.StartupPath + @"/Images/sys/pingImgNo1.gif");
             }
             base.OnLoad(e);
         }
@@ -66,7 +66,7 @@ namespace Client.Pub.NetPing
         int outCount = 4;
         int show = 0;
         string txtWanUrl = "";
-        static Image[] Dimg = new Image[2];
+        static Image[] pingImages = new Image[2];
         DateTime curRunTime = new DateTime();
 
         public DateTime GetCurRunTime
@@ -142,12 +142,12 @@ namespace Client.Pub.NetPing
             // The fourth miss switches to the offline icon and 0 ms.
             if (outCount <= 3 && show != 0)
             {
-                this.pictureBox1.Image = Dimg[0];
+                this.pictureBox1.Image = pingImages[0];
                 this.labWAN.Text = "网速:" + show.ToString() + " ms";
             }
             else
             {
-                this.pictureBox1.Image = Dimg[1];
+                this.pictureBox1.Image = pingImages[1];
                 this.labWAN.Text = "网速:0 ms";
             }
         }
