@@ -94,11 +94,9 @@ namespace Client.Pub.NetPing
                 curRunTime = DateTime.Now;
                 line = ps.StandardOutput.ReadLine();
                 value = GetTime(line);
-                DShowTime d = new DShowTime(ShowTime);
-                object[] obj = new object[] { value };
                 // Controls may only be touched on the UI thread, so Invoke runs ShowTime there and
                 // waits until it returns.
-                this.Invoke(d, obj);
+                this.Invoke(new DShowTime(ShowTime), value);
                 System.Threading.Thread.Sleep(500);
                 System.GC.Collect();
             }
@@ -112,7 +110,7 @@ namespace Client.Pub.NetPing
         private int GetTime(string line)
         {
             int value = 0;
-            if (line != null && !(line.Trim() == String.Empty))
+            if (line != null && line.Trim() != String.Empty)
             {
 
                 // Greedy matching backtracks to the '=' or '<' that precedes "ms". For "time=23ms TTL=52"
